@@ -240,7 +240,7 @@ public class DataController : MonoBehaviour
         if (mMostCoins < data.g_mostCoins)
         {
             mMostCoins = data.g_mostCoins;
-            ZPlayerPrefs.SetFloat("mostcoins", mMostCoins);
+            ZPlayerPrefs.SetInt("mostcoins", mMostCoins);
         }
     }
 }
