@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the clips set in the inspector by name: one looping source for the music, one for the
-/// sounds. The music and effects settings of GameData are followed.
+/// sounds. The music plays and resumes only while the music setting is on, the sounds only while
+/// the effects setting is on.
 /// </summary>
 public class AudioController : MonoBehaviour {
 
@@ -20,12 +21,6 @@ public class AudioController : MonoBehaviour {
 		music = gameObject.AddComponent<AudioSource> ();
 		music.loop = true;
 		sound = gameObject.AddComponent<AudioSource> ();
-	}
-
-	// Update is called once per frame
-	void Update () {
-		// Turning music off silences what is playing; turning it on lets it be heard again.
-		music.mute = data.Music == 0;
 	}
 
 	AudioClip GetClip (string name) {

@@ -75,7 +75,6 @@ namespace UnityEngine {
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying { get; private set; }
 
 		public void Play () {
@@ -103,7 +102,7 @@ namespace UnityEngine {
 		}
 
 		void Announce (AudioClip played) {
-			if (played != null && !mute)
+			if (played != null)
 				Debug.Log ("[sound] " + played.name);
 		}
 	}

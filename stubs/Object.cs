@@ -32,6 +32,15 @@ namespace UnityEngine {
 			return (T)EngineHost.Clone (original);
 		}
 
+		public static T[] FindObjectsOfType<T> () where T : Object {
+			List<T> found = new List<T> ();
+			foreach (GameObject go in EngineHost.objects)
+				foreach (Component c in go.components)
+					if (c is T t && go.activeInHierarchy)
+						found.Add (t);
+			return found.ToArray ();
+		}
+
 		// Takes effect at the end of the frame.
 		public static void Destroy (Object obj) {
 			GameObject go = obj as GameObject;
@@ -141,6 +150,13 @@ namespace UnityEngine {
 
 		public T GetComponent<T> () {
 			return gameObject.GetComponent<T> ();
+		}
+
+		public T GetComponentInChildren<T> () {
+			T found = gameObject.activeInHierarchy ? GetComponent<T> () : default (T);
+			for (int i = 0; found == null && i < transform.childCount; i++)
+				found = transform.GetChild (i).GetComponentInChildren<T> ();
+			return found;
 		}
 	}
 

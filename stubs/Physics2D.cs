@@ -80,22 +80,28 @@ namespace UnityEngine {
 
 		internal static void Simulate () {
 			foreach (GameObject go in EngineHost.objects.ToArray ()) {
-				Rigidbody2D body = go.GetComponent<Rigidbody2D> ();
-				if (body != null && go.activeInHierarchy)
-					go.transform.position = go.transform.position + (Vector3)(body.velocity * Time.deltaTime);
+				Rigidbody2D rb = go.GetComponent<Rigidbody2D> ();
+				if (rb != null && go.activeInHierarchy)
+					go.transform.position = go.transform.position + (Vector3)(rb.velocity * Time.deltaTime);
 			}
 			List<CircleCollider2D> live = Live ();
+			int n = live.Count;
+			Vector2[] at = new Vector2[n];
+			float[] radius = new float[n];
+			bool[] body = new bool[n];
+			for (int i = 0; i < n; i++) {
+				at[i] = live[i].transform.position;
+				radius[i] = Radius (live[i]);
+				body[i] = live[i].GetComponent<Rigidbody2D> () != null;
+			}
 			var now = new Dictionary<(int, int), (Collider2D, Collider2D)> ();
-			for (int i = 0; i < live.Count; i++) {
-				CircleCollider2D a = live[i];
-				bool aBody = a.GetComponent<Rigidbody2D> () != null;
-				for (int j = i + 1; j < live.Count; j++) {
-					CircleCollider2D b = live[j];
-					int la = a.gameObject.layer, lb = b.gameObject.layer;
-					if (!aBody && b.GetComponent<Rigidbody2D> () == null || ignored.Contains ((Math.Min (la, lb), Math.Max (la, lb))))
+			for (int i = 0; i < n; i++) {
+				for (int j = i + 1; j < n; j++) {
+					if (!body[i] && !body[j] || Vector2.Distance (at[i], at[j]) >= radius[i] + radius[j])
 						continue;
-					if (Vector2.Distance (a.transform.position, b.transform.position) < Radius (a) + Radius (b))
-						now[(a.GetInstanceID (), b.GetInstanceID ())] = (a, b);
+					int la = live[i].gameObject.layer, lb = live[j].gameObject.layer;
+					if (!ignored.Contains ((Math.Min (la, lb), Math.Max (la, lb))))
+						now[(live[i].GetInstanceID (), live[j].GetInstanceID ())] = (live[i], live[j]);
 				}
 			}
 			var before = touching;
