@@ -17,6 +17,7 @@ public class Play : IDisposable {
 	public Play (bool keepSavedGame = false) {
 		EngineHost.Unload ();
 		EngineHost.output = TextWriter.Null;
+		EngineHost.frameStep = 1f / 60f;
 		EngineHost.prefsPath = Path.Combine (Path.GetTempPath (), "bubble-tests.prefs");
 		if (!keepSavedGame)
 			PlayerPrefs.DeleteAll ();
