@@ -21,8 +21,6 @@ public class Scene {
 	public GameObject canvas;
 	public GameManager manager;
 	public JoyStickCtl joystick;
-	public Bubble playerPrefab;
-	public PlayerUtilities[] pickups;
 
 	// Builds the scene under an inactive root, then activates it, as a scene load does.
 	public static Scene Load () {
@@ -238,12 +236,10 @@ public class Scene {
 
 		string[] utilities = { "UtilBomb", "UtilShield", "UtilFreeze" };
 		Vector3[] places = { new Vector3 (-10, 6), new Vector3 (10, -6), new Vector3 (-10, -6) };
-		pickups = new PlayerUtilities[utilities.Length];
 		for (int i = 0; i < utilities.Length; i++) {
 			GameObject pickup = Body (utilities[i], root, utilities[i], 0.5f, false, false);
 			pickup.transform.position = places[i];
-			pickups[i] = pickup.AddComponent<PlayerUtilities> ();
-			pickups[i].type = i;
+			pickup.AddComponent<PlayerUtilities> ().type = i;
 		}
 	}
 
@@ -255,7 +251,7 @@ public class Scene {
 
 		GameObject player = Body ("Player", prefabs, "Player", 1, true, false);
 		player.layer = PLAYER_LAYER;
-		playerPrefab = player.AddComponent<Bubble> ();
+		Bubble playerPrefab = player.AddComponent<Bubble> ();
 		playerPrefab.gost = Make ("Gost", player.transform, typeof (SpriteRenderer));
 		playerPrefab.gost.SetActive (false);
 		playerPrefab.arrow = Make ("Arrow", player.transform, typeof (SpriteRenderer)).transform;

@@ -122,10 +122,11 @@ public class Play : IDisposable {
 		typeof (GameManager).GetField ("killCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (scene.manager, count);
 	}
 
-	// The mouse held, or let go, on a function button of the joystick, at its centre on the screen.
-	public void Mouse (Transform button, bool held) {
+	// The mouse held, or let go, on a function button of the joystick: at its centre on the screen,
+	// or that many pixels right of it.
+	public void Mouse (Transform button, bool held, float right = 0) {
 		Vector2 at = ((RectTransform)button).anchoredPosition;
-		EngineHost.SetMouse (new Vector2 (at.x < 0 ? at.x + 1920 : at.x, at.y), held);
+		EngineHost.SetMouse (new Vector2 ((at.x < 0 ? at.x + 1920 : at.x) + right, at.y), held);
 		Frames (1);
 	}
 }

@@ -197,32 +197,26 @@ public class RuleTests {
 
 	[Fact]
 	public void JoystickHitAreasForEitherHand () {
-		using (Play play = new Play ()) {
-			play.StartRound ();
-			Rigidbody2D body = play.Player.GetComponent<Rigidbody2D> ();
-			EngineHost.SetMouse (new Vector2 (1500 + 80, 140), true);
-			play.Frames (2);
-			Assert.Equal (5.5f, body.velocity.magnitude, 2);
-			play.Mouse (play.scene.joystick.funcBtnBL, false);
-			play.Frames (1);
-			play.Mouse (play.scene.joystick.funcBtnBL, true);
-			play.Frames (1);
-			Assert.Equal (8.8f, body.velocity.magnitude, 2);
-		}
-		using (Play play = new Play ()) {
-			play.Press ("Settings");
-			play.Press ("Hand");
-			play.Press ("GoBack");
-			play.StartRound ();
-			Rigidbody2D body = play.Player.GetComponent<Rigidbody2D> ();
-			play.Mouse (play.scene.joystick.funcBtnBL, true);
-			play.Frames (1);
-			Assert.Equal (5.5f, body.velocity.magnitude, 2);
-			play.Mouse (play.scene.joystick.funcBtnBL, false);
-			play.Frames (1);
-			play.Mouse (play.scene.joystick.funcBtnBR, true);
-			play.Frames (1);
-			Assert.Equal (8.8f, body.velocity.magnitude, 2);
+		foreach (bool leftHand in new[] { true, false }) {
+			using (Play play = new Play ()) {
+				if (!leftHand) {
+					play.Press ("Settings");
+					play.Press ("Hand");
+					play.Press ("GoBack");
+				}
+				play.StartRound ();
+				JoyStickCtl joystick = play.scene.joystick;
+				Transform speedup = leftHand ? joystick.funcBtnBL : joystick.funcBtnBR;
+				Rigidbody2D body = play.Player.GetComponent<Rigidbody2D> ();
+				play.Mouse (leftHand ? joystick.funcBtnBR : joystick.funcBtnBL, true);
+				Assert.Equal (5.5f, body.velocity.magnitude, 2);
+				play.Mouse (speedup, false);
+				play.Mouse (speedup, true, 80);
+				Assert.Equal (5.5f, body.velocity.magnitude, 2);
+				play.Mouse (speedup, false);
+				play.Mouse (speedup, true, 79);
+				Assert.Equal (8.8f, body.velocity.magnitude, 2);
+			}
 		}
 	}
 }
