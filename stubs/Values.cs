@@ -53,10 +53,6 @@ namespace UnityEngine {
 		public static implicit operator Vector2 (Vector3 v) {
 			return new Vector2 (v.x, v.y);
 		}
-
-		public override string ToString () {
-			return string.Format ("({0:F2}, {1:F2})", x, y);
-		}
 	}
 
 	public struct Vector3 {
