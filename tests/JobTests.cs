@@ -430,6 +430,13 @@ public class JobTests {
 			Assert.True (play.data.m_bRemoveAds);
 			Assert.False (play.scene.Button ("BuyNoAds").activeInHierarchy);
 		}
+		using (Play play = new Play (true)) {
+			play.Press ("Shop");
+			play.Press ("TabNoAds");
+			play.Frames (1);
+			Assert.True (play.data.m_bRemoveAds);
+			Assert.False (play.scene.Button ("BuyNoAds").activeInHierarchy);
+		}
 	}
 
 	[Fact]
