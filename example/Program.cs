@@ -1,5 +1,6 @@
-// The start: does the engine's part. It loads the scene, then reads the player's input, one line
-// at a time, until the input ends or QuitGame is pressed. The words are listed in the README.
+// The start: does the engine's part. It loads the scene and runs the first frame, then reads the
+// player's input, one line at a time, until the input ends or QuitGame is pressed. The words are
+// listed in the README.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -8,6 +9,7 @@ public static class Program {
 
 	public static void Main () {
 		Scene scene = Scene.Load ();
+		EngineHost.Frame ();
 		string line;
 		while (!EngineHost.quitRequested && (line = Console.ReadLine ()) != null) {
 			string[] word = line.Trim ().Split (' ', StringSplitOptions.RemoveEmptyEntries);
