@@ -1,4 +1,5 @@
 // One test for each job of shared/JOBS.md, played through the example's scene.
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,6 +13,20 @@ public class JobTests {
 			Assert.Equal (new[] { 5, 10, 40 }, play.data.m_util_total);
 			Assert.Equal (new[] { 1, 1, 1 }, new[] { play.data.Music, play.data.Effect, play.data.LeftHandCtl });
 			Assert.Equal ("panels: MainMenu", play.scene.Show ());
+		}
+	}
+
+	// The start runs the first frame before it reads the player's first line.
+	[Fact]
+	public void LaunchFromTheStart () {
+		using (Play play = new Play ()) {
+			EngineHost.Unload ();
+			StringWriter screen = new StringWriter ();
+			System.Console.SetOut (screen);
+			System.Console.SetIn (new StringReader ("press StartGame\nframes 60\nshow\n"));
+			Program.Main ();
+			Assert.Contains ("panels: HUD Joystick", screen.ToString ());
+			Assert.DoesNotContain ("MainMenu", screen.ToString ());
 		}
 	}
 
