@@ -381,6 +381,7 @@ public class BadBubble : BaseBubble
 			initScale -= LevelData.m_scaleStep * 2f;
 		}
 		transform.localScale = new Vector3(initScale, initScale, 1);
+		destScale = initScale;
 	}
 
 	public override void SetupLabel()

@@ -327,6 +327,8 @@ public class JobTests {
 		using (Play play = new Play ()) {
 			play.StartRound ();
 			play.Chase<LitterController> (() => false, 1500);
+			// Level 1 from here: the enemies kept for the continue come back at its size.
+			play.SetKOs (10);
 			play.EndRound ();
 			int enemies = play.scene.manager.otherList.Count;
 			int coins = play.scene.manager.transform.childCount;
@@ -343,6 +345,8 @@ public class JobTests {
 			Assert.True (play.Player.shield.activeSelf);
 			Assert.Equal (GameManager.STATE_PLAY, GameManager.game_state);
 			Assert.Equal ("panels: HUD Joystick", play.scene.Show ().Split ('\n')[0]);
+			play.Frames (10);
+			Assert.All (play.Enemies, e => Assert.Equal (LevelData.m_initScale + LevelData.m_scaleStep, e.transform.localScale.x, 4));
 		}
 	}
 
