@@ -109,7 +109,7 @@ public class BadBubble : BaseBubble
 		else
 		{
 			// destScale is set to the current scale only once shrinking has finished, so a new hit
-			// during a shrink is measured from the current size.
+			// during a shrink is measured from the running shrink's target.
 			AutoGrowing();
 			destScale = transform.localScale.x;
 		}
@@ -146,7 +146,7 @@ public class BadBubble : BaseBubble
 	{
 		// Each point of damage removes ONE_POWER of scale; the shrink itself happens gradually in
 		// AutoShrinkdown.
-		destScale = transform.localScale.x - damage * ONE_POWER;
+		destScale -= damage * ONE_POWER;
 	}
 
 	// 碰撞反彈
@@ -176,7 +176,7 @@ public class BadBubble : BaseBubble
 			}
 			else if (scoreValue > 0)
 			{
-				int power = GetPower(transform.localScale.x);
+				int power = GetPower(destScale);
 				// When damage would leave zero or less, only the remaining power is scored and
 				// shown, not the full damage.
 				int remain = power - scoreValue;

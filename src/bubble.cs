@@ -59,6 +59,8 @@ public class Bubble : BaseBubble {
 	/// it.
 	/// </summary>
 	private float donotDamageTimer = DO_NOT_DAMAGE;
+	// Where the running shrink ends, below 0 while none runs.
+	private float destScale = -1f;
 
 	public delegate void GameOver();
 	public static event GameOver die;
@@ -483,7 +485,7 @@ public class Bubble : BaseBubble {
 
 		int damage = GetDamage(power);
 		if (damage > 0){
-			int myPower = GetPower(transform.localScale.x);
+			int myPower = GetPower(destScale < 0 ? transform.localScale.x : destScale);
 			myPower -= damage;
 			if (myPower > 0){
 				// scale down
@@ -683,12 +685,14 @@ public class Bubble : BaseBubble {
 	}
 
 	/// <summary>
-	/// Shrinks by damage*ONE_POWER. The rate is the whole drop times scaleDownSpeed, so with 10 it
-	/// takes about 0.1 s. The last frame clamps exactly to the target.
+	/// Shrinks by damage*ONE_POWER, from the running shrink's target if a hit comes during one. The
+	/// rate is the whole drop times scaleDownSpeed, so with 10 it takes about 0.1 s. The last frame
+	/// clamps exactly to the target.
 	/// </summary>
 	IEnumerator AutoScaleDown(int damage){
 		float oriScale = transform.localScale.x;
-		float scale = oriScale - damage * ONE_POWER;
+		float scale = (destScale < 0 ? oriScale : destScale) - damage * ONE_POWER;
+		destScale = scale;
 		float ss = (oriScale - scale) * scaleDownSpeed;
 		Vector3 sv = new Vector3();
 		while (transform.localScale.x > scale){
@@ -698,11 +702,14 @@ public class Bubble : BaseBubble {
 			transform.localScale = sv;
 			yield return null;
 		}
+		if (destScale == scale)
+			destScale = -1f;
 		SetupBoarder();
 	}
 
 	public override void StopAll(){
 		StopAllCoroutines ();
+		destScale = -1f;
 		isHold = false;
 		isJoystickClicked = false;
 	}
