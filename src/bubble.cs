@@ -702,8 +702,9 @@ public class Bubble : BaseBubble {
 			transform.localScale = sv;
 			yield return null;
 		}
-		if (destScale == scale)
+		if (destScale == scale){
 			destScale = -1f;
+		}
 		SetupBoarder();
 	}
 
