@@ -41,7 +41,7 @@ public class BadBubble : BaseBubble
 
 	void Start()
 	{
-		label = Instantiate(labelPrefab) as SpriteText;
+		label = Instantiate(labelPrefab);
 		mRigidbody2D = GetComponent<Rigidbody2D>();
 
 		SetEnableAutoGrow(true);
@@ -264,14 +264,14 @@ public class BadBubble : BaseBubble
 
 	void CreateDamageText(string str)
 	{
-		DamageText go = Instantiate(damageTxtPrefab) as DamageText;
+		DamageText go = Instantiate(damageTxtPrefab);
 		go.gameObject.SetActive(true);
 		go.SetupLabel(CalHitLabelPos(), str, hitColor);
 	}
 
 	void CreateDamageText(int damage)
 	{
-		DamageText go = Instantiate(damageTxtPrefab) as DamageText;
+		DamageText go = Instantiate(damageTxtPrefab);
 		go.gameObject.SetActive(true);
 		go.SetupLabel(CalHitLabelPos(), damage, hitColor);
 	}

@@ -17,7 +17,7 @@ public class ButtonSwap : MonoBehaviour {
 
 	// Use this for initialization
 	public void Awake () {
-		Debug.Log ("ButtonSwap:Awake : " + ((Object)this.gameObject).name);
+		Debug.Log ("ButtonSwap:Awake : " + this.gameObject.name);
 		// Keeps type within 0..2. A negative type stays negative under C# %, and no case matches
 		// it.
 		type %= 3;

@@ -97,7 +97,7 @@ public class GameManager : MonoBehaviour {
 
 		game_state = STATE_PLAY;
 
-		player = Instantiate (bubblePrefab) as Bubble;
+		player = Instantiate (bubblePrefab);
 		mainCamera.SetupLookAtObj (player.gameObject);
 
 		CreateEnemy (ENEMY_WHITE);
@@ -205,33 +205,33 @@ public class GameManager : MonoBehaviour {
 		switch (type) {
 		case ENEMY_WHITE:
 			{
-				WhiteBubble white = Instantiate (whitePrefab) as WhiteBubble;
+				WhiteBubble white = Instantiate (whitePrefab);
 				otherList.Add (white);
 			}
 			break;
 		case ENEMY_ONE:
 			{
-				BadBubble enemy = Instantiate (onePrefab) as BadBubble;
+				BadBubble enemy = Instantiate (onePrefab);
 				enemy.PreSetup ();
 				otherList.Add (enemy);
 			}
 			break;
 		case ENEMY_DOUBLE:
 			{
-				BadBubble enemy = Instantiate (doublePrefab) as BadBubble;
+				BadBubble enemy = Instantiate (doublePrefab);
 				enemy.PreSetup ();
 				otherList.Add (enemy);
 			}
 			break;
 		case ENEMY_AUTOGROW:
 			{
-				BadBubble enemy = Instantiate (autoGrowPreab) as BadBubble;
+				BadBubble enemy = Instantiate (autoGrowPreab);
 				otherList.Add (enemy);
 			}
 			break;
 		case ENEMY_DOUBLE_AUTOGROW:
 			{
-				BadBubble enemy = Instantiate (doubleAutoGrowPrefab) as BadBubble;
+				BadBubble enemy = Instantiate (doubleAutoGrowPrefab);
 				otherList.Add (enemy);
 			}
 			break;
@@ -273,7 +273,7 @@ public class GameManager : MonoBehaviour {
 		CancelInvokeAll ();
 		SetOthers (false);
 
-		GameObject obj = Instantiate(explosionPrefab) as GameObject;
+		GameObject obj = Instantiate(explosionPrefab);
 		obj.transform.localPosition = pos;
 
 		// Counts down with deltaTime, so the delay stretches if timeScale is lowered.
@@ -332,7 +332,7 @@ public class GameManager : MonoBehaviour {
 
 	private void CreateCoin(Vector3 pos, int value)
 	{
-		CoinController coin = Instantiate (coinPrefab) as CoinController;
+		CoinController coin = Instantiate (coinPrefab);
 		coin.PreInit (pos, value);
 		coin.transform.SetParent (transform, false);
 	}
@@ -494,7 +494,7 @@ public class GameManager : MonoBehaviour {
 			float dis = Vector3.Distance (player.transform.position, other.transform.position);
 			// White bubbles are never targeted by bombs.
 			if (dis < 9 && !other.gameObject.CompareTag ("White")) {
-				BombController bc = Instantiate (bombPrefab) as BombController;
+				BombController bc = Instantiate (bombPrefab);
 				bc.FireBomb (player.transform, other.transform);
 
 				fire = true;

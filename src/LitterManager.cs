@@ -49,11 +49,11 @@ public class LitterManager : MonoBehaviour {
 		while (count > 0) {
 
 			if (Random.value - 0.5f > 0f) {
-				var litter = (GameObject)Instantiate(litterPrefab);
+				var litter = Instantiate(litterPrefab);
 				litter.transform.SetParent(transform, false);
 				litters.Add(litter);
 			} else {
-				var litter = (GameObject)Instantiate(litterPrefab2);
+				var litter = Instantiate(litterPrefab2);
 				litter.transform.SetParent(transform, false);
 				litters.Add(litter);
 			}

@@ -39,7 +39,7 @@ public class MeteorManager : MonoBehaviour {
 	}
 
 	private void InstatiateMeteor() {
-		MeteorController meteor = Instantiate (meteorPrefab) as MeteorController;
+		MeteorController meteor = Instantiate (meteorPrefab);
 		if (LevelData.m_nLevel <= 24) {
 			meteor.FireByEdge (2);
 		} else if (LevelData.m_nLevel <= 36) {

@@ -44,7 +44,7 @@ public class ParticleManager : MonoBehaviour {
 		if (transform.childCount > maxChildren)
 			nShapes = 2;
 		for (int i = 0; i < nShapes; i++) {
-			Shape shape = Instantiate (shapePrefab) as Shape;
+			Shape shape = Instantiate (shapePrefab);
 			shape.transform.SetParent(transform, false);
 			shape.SetSprite (sprite);
 			shape.SetPosition (pos);

@@ -574,7 +574,7 @@ public class Bubble : BaseBubble {
 	/// </summary>
 	/// <param name="damage">Damage.</param>
 	void CreateDamageText(int damage){
-		DamageText damageTxt = Instantiate(damageTxtPrefab) as DamageText;
+		DamageText damageTxt = Instantiate(damageTxtPrefab);
 		damageTxt.gameObject.SetActive(true);
 		damageTxt.SetupLabel(CalHitLabelPos(), damage, hitColor);
 	}
