@@ -181,9 +181,9 @@ public class DataController : MonoBehaviour
 
     void SyncStaticsData()
     {
-        // While game_state is 100, no statistic is saved. The copies keep their old values, so the
+        // While a round is played, no statistic is saved. The copies keep their old values, so the
         // changes are written on a later frame.
-        if (GameManager.game_state == 100)
+        if (GameManager.game_state == GameManager.STATE_PLAY)
             return;
 
         // totalCoins
