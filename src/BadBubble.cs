@@ -102,8 +102,7 @@ public class BadBubble : BaseBubble
 			// time, and stops at destScale so it never undershoots.
 			float trasnitionSize = transform.localScale.x - ONE_POWER * smoothing;
 			float sc = destScale < trasnitionSize ? trasnitionSize : destScale;
-			Vector3 v = new Vector3(sc, sc, 1);
-			transform.localScale = v;
+			transform.localScale = new Vector3(sc, sc, 1);
 			SetupBoarder();
 		}
 		else

@@ -58,8 +58,7 @@ public class DamageText : MonoBehaviour
             {
                 float alpha = mTextMesh.color.a - oriAlpha * smoothing * Time.deltaTime;
                 // Built from the starting RGB, so only alpha changes.
-                Color newColor = new Color(color.r, color.g, color.b, alpha);
-                mTextMesh.color = newColor;
+                mTextMesh.color = new Color(color.r, color.g, color.b, alpha);
             }
 
             // Rises 4 * smoothing units per second, which is 6 at the default.
@@ -93,8 +92,7 @@ public class DamageText : MonoBehaviour
             if (transform.localScale.x > xScale)
             {
                 float alpha = mTextMesh.color.a - oriAlpha * smoothing * Time.deltaTime;
-                Color newColor = new Color(color.r, color.g, color.b, alpha);
-                mTextMesh.color = newColor;
+                mTextMesh.color = new Color(color.r, color.g, color.b, alpha);
             }
 
             float xyScale = transform.localScale.x + smoothing * Time.deltaTime * oriScale.x;

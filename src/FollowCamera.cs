@@ -30,8 +30,7 @@ public class FollowCamera : MonoBehaviour
         if (damping > 0)
         {
             Vector3 destination = target.transform.position + offset;
-            Vector3 position = Vector3.Lerp(transform.position, destination, Time.deltaTime * damping);
-            transform.position = position;
+            transform.position = Vector3.Lerp(transform.position, destination, Time.deltaTime * damping);
             transform.LookAt(target.transform.position);
         }
         else

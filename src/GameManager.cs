@@ -404,10 +404,9 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 
-		int left = others;
 		// Keeps the first five entries (the starting set size) and turns every later enemy into a
 		// coin at its position before the round resumes.
-		for (int i = left; i < count; i++) {
+		for (int i = others; i < count; i++) {
 			Vector3 pos = otherList [i].transform.position;
 			int val = GetCoinValue (otherList [i].transform);
 			Destroy (otherList[i].gameObject);
@@ -416,7 +415,7 @@ public class GameManager : MonoBehaviour {
 
 
 		// Entries are removed only after the loop so the indices stay valid while iterating.
-		otherList.RemoveRange (left, count - left);
+		otherList.RemoveRange (others, count - others);
 	}
 
 	private int GetCoinValue(Transform obj)

@@ -225,8 +225,7 @@ public class JoyStickCtl : MonoBehaviour {
     }
 
     void initL() {
-        var curWidth = Screen.width;
-        float curScale = curWidth / DESIGN_WIDTH;
+        float curScale = Screen.width / DESIGN_WIDTH;
 
         anchorImage = anchorImageL;
         funcBtnA = funcBtnAL;
@@ -282,8 +281,7 @@ public class JoyStickCtl : MonoBehaviour {
     }
 
     void initR() {
-        var curWidth = Screen.width;
-        float curScale = curWidth / DESIGN_WIDTH;
+        float curScale = Screen.width / DESIGN_WIDTH;
 
         anchorImage = anchorImageR;
         funcBtnA = funcBtnAR;
@@ -478,8 +476,7 @@ public class JoyStickCtl : MonoBehaviour {
             offset *= max_joystick_distance;
         }
 
-        var _pos = joystickCenter + new Vector2(offset.x, offset.y) ;
-        StartCoroutine(Movement(_pos));
+        StartCoroutine(Movement(joystickCenter + offset));
     }
 
     void HandleMobileInput() {

@@ -299,8 +299,7 @@ public class Bubble : BaseBubble {
 	}
 
 	float EneryForScaleMax(){
-		float eng = transform.localScale.x + data.GetEnergy;
-		return eng;
+		return transform.localScale.x + data.GetEnergy;
 	}
 
 	void JoystickOnStart(){
