@@ -285,12 +285,12 @@ public class BadBubble : BaseBubble
 
 	bool InScreen()
 	{
-		float scalez = (this.transform.position - Camera.main.transform.position).z;
+		float dist = (this.transform.position - Camera.main.transform.position).z;
 
-		float left = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, scalez)).x;
-		float right = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, scalez)).x;
-		float top = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, scalez)).y;
-		float bottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, scalez)).y;
+		float left = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, dist)).x;
+		float right = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, dist)).x;
+		float top = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, dist)).y;
+		float bottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, dist)).y;
 
 		float posX = transform.localPosition.x;
 		float posY = transform.localPosition.y;
@@ -304,15 +304,15 @@ public class BadBubble : BaseBubble
 	/* border control*/
 	public override void SetupBoarder()
 	{
-		float scalez = (this.transform.position - Camera.main.transform.position).z;
+		float dist = (this.transform.position - Camera.main.transform.position).z;
 		float halfWidth = this.GetComponent<SpriteRenderer>().bounds.size.x / 2;
 
 		// Borders are inset by half the sprite width so the bubble's edge, not its centre, meets
 		// the screen edge; they are recomputed whenever scale changes.
-		leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, scalez)).x + halfWidth;
-		rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, scalez)).x - halfWidth;
-		topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, scalez)).y - halfWidth;
-		bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, scalez)).y + halfWidth;
+		leftBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, dist)).x + halfWidth;
+		rightBorder = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, dist)).x - halfWidth;
+		topBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, dist)).y - halfWidth;
+		bottomBorder = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, dist)).y + halfWidth;
 	}
 
 	public override bool BounceOnBoarder()

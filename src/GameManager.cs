@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour {
 	public int maxEnemies = 20;
 	public List<BaseBubble> otherList;
 	private float timer;
-	private float timer2;
+	private float lifeTimer;
 	private int killCount;
 
 	private float m_interstitialTimer = INTERSTITIAL_INTERVAL;
@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour {
 	{
 		otherList = new List<BaseBubble> ();
 		timer = 0f;
-		timer2 = 0f;
+		lifeTimer = 0f;
 	}
 
 	// Use this for initialization
@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour {
 	private void UpdateInfo()
 	{
 		timer += Time.deltaTime;
-		timer2 += Time.deltaTime;
+		lifeTimer += Time.deltaTime;
 		data.RunTimer = timer;
 
 		data.m_KOCounter = killCount;
@@ -285,8 +285,8 @@ public class GameManager : MonoBehaviour {
 		mainCamera.Reset ();
         Destroy(obj);
 		DisableCoins ();
-		// Recorded before the state flips to pause, while timer2 still holds the full life time.
-		data.LifeTimer = Mathf.FloorToInt (timer2);
+		// Recorded before the state flips to pause, while lifeTimer still holds the full life time.
+		data.LifeTimer = Mathf.FloorToInt (lifeTimer);
 
 		game_state = STATE_PAUSE;
 
@@ -382,7 +382,7 @@ public class GameManager : MonoBehaviour {
 			b.ReActive ();
 		}
 
-		ResetTimer2 ();
+		ResetLifeTimer ();
 		game_state = STATE_PLAY;
 
 		InvokeRepeating("EnemyGenerator", INVOKE_DELAY, INVOKE_INTERVAL);
@@ -453,16 +453,16 @@ public class GameManager : MonoBehaviour {
 		data.Coins = 0;
 		data.GetEnergy = 0f;
 		timer = 0f;
-		ResetTimer2 ();
+		ResetLifeTimer ();
 		killCount = 0;
 		LevelData.m_nLevel = 0;
 	}
 
-	void ResetTimer2()
+	void ResetLifeTimer()
 	{
 		// Drops only the whole seconds and keeps the fraction, e.g. 12.7 becomes 0.7, so LifeTimer
 		// measures time since the last start or continue.
-		timer2 -= Mathf.FloorToInt (timer2);
+		lifeTimer -= Mathf.FloorToInt (lifeTimer);
 	}
 
 	private void GetUtility(PlayerUtilities utility)

@@ -79,13 +79,13 @@ public sealed class UtilStore : IStoreListener {
 
 	public PurchaseProcessingResult ProcessPurchase (PurchaseEventArgs args) {
 		string id = args.purchasedProduct.definition.id;
-		int coins = System.Array.IndexOf (coinIds, id);
+		int index = System.Array.IndexOf (coinIds, id);
 
 		if (id == IVY_NO_ADS) {
 			data.m_bRemoveAds = true;
-		} else if (coins >= 0) {
+		} else if (index >= 0) {
 			// TotalCoins adds what it is given.
-			data.TotalCoins = data.m_shop_coins [coins];
+			data.TotalCoins = data.m_shop_coins [index];
 		} else {
 			Debug.Log ("UtilStore: unknown product " + id);
 		}

@@ -23,10 +23,10 @@ public class WhiteBubble : BaseBubble {
 	}
 
 	public override void SetupBoarder () {
-		float scalez = (transform.position - Camera.main.transform.position).z;
+		float dist = (transform.position - Camera.main.transform.position).z;
 		float halfWidth = GetComponent<SpriteRenderer> ().bounds.size.x / 2;
-		Vector3 min = Camera.main.ViewportToWorldPoint (new Vector3 (0, 0, scalez));
-		Vector3 max = Camera.main.ViewportToWorldPoint (new Vector3 (1, 1, scalez));
+		Vector3 min = Camera.main.ViewportToWorldPoint (new Vector3 (0, 0, dist));
+		Vector3 max = Camera.main.ViewportToWorldPoint (new Vector3 (1, 1, dist));
 
 		leftBorder = min.x + halfWidth;
 		rightBorder = max.x - halfWidth;
