@@ -317,9 +317,8 @@ public class GameManager : MonoBehaviour {
 			// for the coin position and tag.
 			CreateCoin (enemy.transform.position, GetCoinValue (enemy.transform));
 
-			// Compares the live enemy count against INVOKE_INTERVAL (5f): below five a respawn is
-			// always scheduled, otherwise on a coin flip.
-			if (otherList.Count < INVOKE_INTERVAL) {
+			// Below five live enemies a respawn is always scheduled, otherwise on a coin flip.
+			if (otherList.Count < 5) {
 				EnemyGenerator ();
 			} else {
 				if (Random.Range (0, 2) == 1) {

@@ -433,9 +433,9 @@ public class Bubble : BaseBubble {
 
 	void PlayHitEffect(int type = 0){
 		if (type == 0){
-			effect.PlaySound( (Random.value - 0.5f) > 0 ? "player_hit_01" : "player_hit_02", MIN_START_SCALE );
+			effect.PlaySound( (Random.value - 0.5f) > 0 ? "player_hit_01" : "player_hit_02", 0.6f );
 		}else{
-			effect.PlaySound( "player_hit_02" , MIN_START_SCALE);
+			effect.PlaySound( "player_hit_02" , 0.6f);
 		}
 	}
 	void PlayFullPowerEffect(){
